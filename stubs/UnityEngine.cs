@@ -102,9 +102,9 @@ namespace UnityEngine
         public static bool quit;
         internal static (string name, Action build)[] scenes;
         internal static int loaded, pending = -1;
-        static readonly List<(IEnumerator routine, float at, int frame)> waiting = new();
+        static readonly List<(IEnumerator routine, bool realtime, float at, int frame)> waiting = new();
         static int frame;
-        static float scaledTime;
+        static float scaledTime, realTime;
 
         public static string scene => scenes[loaded].name;
 
@@ -122,6 +122,7 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = frameTime * Time.timeScale;
             scaledTime += Time.deltaTime;
+            realTime += frameTime;
             var live = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
             foreach (var behaviour in live.Where(b => !b.started))
             {
@@ -131,7 +132,7 @@ namespace UnityEngine
             foreach (var behaviour in live.Where(b => b.gameObject.activeInHierarchy)) Call(behaviour, "Update");
             foreach (var w in waiting.ToList())
             {
-                if (w.frame < frame && scaledTime >= w.at && waiting.Remove(w)) Run(w.routine);
+                if (w.frame < frame && (w.realtime ? realTime : scaledTime) >= w.at && waiting.Remove(w)) Run(w.routine);
             }
             if (pending < 0) return false;
             Load(pending);
@@ -142,7 +143,8 @@ namespace UnityEngine
         {
             if (!routine.MoveNext()) return;
             var wait = routine.Current as WaitForSeconds;
-            waiting.Add((routine, scaledTime + (wait?.seconds ?? 0), frame));
+            var realtime = wait is WaitForSecondsRealtime;
+            waiting.Add((routine, realtime, (realtime ? realTime : scaledTime) + (wait?.seconds ?? 0), frame));
         }
 
         internal static void Call(MonoBehaviour behaviour, string methodName, params object[] args) =>
@@ -267,6 +269,11 @@ namespace UnityEngine
         internal readonly float seconds;
 
         public WaitForSeconds(float seconds) => this.seconds = seconds;
+    }
+
+    public class WaitForSecondsRealtime : WaitForSeconds
+    {
+        public WaitForSecondsRealtime(float time) : base(time) { }
     }
 
     public class Collision

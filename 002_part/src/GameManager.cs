@@ -203,7 +203,7 @@ public class GameManager : MonoBehaviour
         while (!Advertisement.isReady ()) {
             yield return null;
         }
-        yield return new WaitForSeconds (3);
+        yield return new WaitForSecondsRealtime (3);
             Advertisement.Show ();
     }
     IEnumerator Wait(float seconds)
