@@ -191,7 +191,7 @@ public class GameManager : MonoBehaviour
 					    break;
 			      case "Yes":
 						    RateUsDialog.SetActive(false);
-						    Application.OpenURL(string.Empty);
+						    Application.OpenURL(PlayerPrefs.GetString("RateURL"));
 						    PlayerPrefs.SetInt("israte",2);
 						    break;
 			      case "No":
