@@ -132,7 +132,9 @@ namespace UnityEngine
             foreach (var behaviour in live.Where(b => b.gameObject.activeInHierarchy)) Call(behaviour, "Update");
             foreach (var w in waiting.ToList())
             {
-                if (w.frame < frame && (w.realtime ? realTime : scaledTime) >= w.at && waiting.Remove(w)) Run(w.routine);
+                if (w.frame == frame || (w.realtime ? realTime : scaledTime) < w.at) continue;
+                waiting.Remove(w);
+                Run(w.routine);
             }
             if (pending < 0) return false;
             Load(pending);

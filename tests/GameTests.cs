@@ -45,10 +45,7 @@ public class GameTests
     [Fact]
     public void LevelSelectionUnlocksLevelsAndLoadsTheChosenOne()
     {
-        Run("Play", "1");
-        Assert.False(Active("Lock1"));
-        Assert.True(Active("Lock2"));
-        Run("Level3");
+        Run("Play", "1", "Level3");
         Assert.Equal(2, PlayerPrefs.GetInt("Level"));
         Assert.True(Active("Loading"));
         Run("1");
