@@ -37,9 +37,10 @@ public class GameTests
         Assert.Equal(rateLink, PlayerPrefs.GetString("RateURL"));
         Assert.Contains("interstitial shown\nURL opened: " + rateLink, Run("RateUs"));
         Assert.Contains("interstitial shown\nURL opened: market://search?q=pub:Example", Run("More"));
-        Assert.False(Program.Step("Exit"));
-        Run("Play", "1");
+        Run("Play", "0.1");
         Assert.Equal("LevelSelection", Engine.scene);
+        Program.Boot();
+        Assert.False(Program.Step("Exit"));
     }
 
     [Fact]
