@@ -90,6 +90,9 @@ public class GameTests
         Assert.Equal(1, Time.timeScale);
         Assert.Contains("Unity ad shown", Run("4"));
         Assert.Equal(0, Time.timeScale);
+        Run("Home", "Play", "Level1", "61");
+        Assert.True(Active("LevelComplete"));
+        Assert.Equal(1, PlayerPrefs.GetInt("UnlockLevel"));
     }
 
     [Fact]

@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
         StartCoroutine(Wait(1.5f));
         if (PlayerPrefs.GetInt("Level", 0) < 9)
         {
-            if (i == 0)
+            if (i == 0 && PlayerPrefs.GetInt("Level") == PlayerPrefs.GetInt("UnlockLevel"))
             {
                 PlayerPrefs.SetInt("UnlockLevel", PlayerPrefs.GetInt("UnlockLevel") + 1);
                 i = i + 1;
