@@ -85,6 +85,7 @@ namespace UnityEngine
         internal bool started;
 
         public void StartCoroutine(IEnumerator routine) => Engine.Run(routine);
+        public void StopCoroutine(IEnumerator routine) => Engine.Stop(routine);
         public void Invoke(string methodName, float time) => StartCoroutine(InvokeLater(methodName, time));
         public static void print(object message) => Console.WriteLine(message);
 
@@ -148,6 +149,8 @@ namespace UnityEngine
             var realtime = wait is WaitForSecondsRealtime;
             waiting.Add((routine, realtime, (realtime ? realTime : scaledTime) + (wait?.seconds ?? 0), frame));
         }
+
+        internal static void Stop(IEnumerator routine) => waiting.RemoveAll(w => w.routine == routine);
 
         internal static void Call(MonoBehaviour behaviour, string methodName, params object[] args) =>
             behaviour.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, args);

@@ -160,6 +160,8 @@ public class GameTests
         Run("Resume");
         Assert.False(Active("PausePanel"));
         Assert.Equal(1, Time.timeScale);
+        Run("Pause", "1", "Resume", "1");
+        Assert.Equal(1, Time.timeScale);
         Assert.Contains("URL opened: " + rateLink, Run("RateUs"));
         Run("Next", "1");
         Assert.True(Active("Level 2"));

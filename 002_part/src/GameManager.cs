@@ -23,6 +23,7 @@ public class GameManager : MonoBehaviour
     int i4 = 0;
 		int i5 = 0;
     public GameObject m_playerRendererRef;
+    private IEnumerator pauseWait;
   
     void Start()
     {
@@ -153,7 +154,7 @@ public class GameManager : MonoBehaviour
                     ads.ShowInterstitial();
                     pausePanel.SetActive(true);
                     gameUI.SetActive(false);
-                    StartCoroutine(Wait(1.5f));
+                    StartCoroutine(pauseWait = Wait(1.5f));
                 }
                 break;
             case "Home":
@@ -167,6 +168,7 @@ public class GameManager : MonoBehaviour
             case "Resume":
                 pausePanel.SetActive(false);
                 gameUI.SetActive(true);
+                StopCoroutine(pauseWait);
                 Time.timeScale = 1;
                 break;
             case "Next":
