@@ -251,6 +251,17 @@ public class GameTests
         follower.gameObject.tag = "Untagged";
         Run("0.1");
         Assert.Equal(3, follower.speed);
+        follower.gameObject.tag = "Enemy";
+        Run("0.1");
+        for (var frame = 0; frame < 300; frame++)
+        {
+            var from = follower.transform.position;
+            var to = follower.SpawnPoint.position;
+            Run("0.1");
+            if (Vector3.Distance(follower.transform.position, to) < 0.001f) continue;
+            var moved = Vector3.Distance(from, follower.transform.position);
+            Assert.Equal(Vector3.Distance(from, shark) < 20 ? 1 : 0.7f, moved, 0.001f);
+        }
     }
 
     [Fact]

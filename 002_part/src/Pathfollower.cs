@@ -58,7 +58,7 @@ public class Pathfollower : MonoBehaviour
         }
         void Move()
         {
-          if(!gameObject.CompareTag("Danger")) {
+          if(!gameObject.CompareTag("Danger") && !gameObject.CompareTag("Enemy")) {
             speed = 3;
           }
             transform.LookAt(SpawnPoint);
