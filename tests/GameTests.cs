@@ -278,6 +278,6 @@ public class GameTests
         }
         fish.gameObject.SendMessage("OnCollisionEnter", new Collision { contacts = new[] { new ContactPoint { normal = new Vector3(1, 0, 0) } } });
         Assert.EndsWith("Collision\n", output.ToString());
-        Assert.Equal(new Vector3(10, -5, 0), fish.rndShift);
+        Assert.Equal(new Vector3(10, -5, 30), fish.rndShift);
     }
 }
