@@ -6,7 +6,7 @@ using UnityEngine.Advertisements;
 
 public class GameManager : MonoBehaviour
 {
-    private int i, i2;
+    private int unlockCount, nextCount;
     public GameObject camPlaner, gameUI,diverShooting;
     public GoogleMobileAdsDemoScript ads;
     public Slider slider,healthSlider;
@@ -19,9 +19,9 @@ public class GameManager : MonoBehaviour
     public AudioSource audiosource;
     public bool isAnimTrigger;
     public bool isDiverShoot,isWhaleAttack;
-    int i3 = 0;
-    int i4 = 0;
-		int i5 = 0;
+    int completeCount = 0;
+    int gameOverCount = 0;
+		int hungerReasonCount = 0;
     public GameObject m_playerRendererRef;
     private IEnumerator pauseWait;
   
@@ -31,8 +31,8 @@ public class GameManager : MonoBehaviour
 	 	    healthTime = 0;
         Time.timeScale = 1;
         loading.SetActive(false);
-        i = 0;
-        i2 = 0;
+        unlockCount = 0;
+        nextCount = 0;
         player = GameObject.FindGameObjectWithTag("Player");
         slider.value = 0;
         slider.normalizedValue = 0.5f;
@@ -105,27 +105,27 @@ public class GameManager : MonoBehaviour
         warningText.gameObject.SetActive(false);
         gameOverPanel.SetActive(true);
         gameUI.SetActive(false);
-        if (i4 == 0)
+        if (gameOverCount == 0)
         {
-						if (isDiverShoot == false && isWhaleAttack == false && i5 == 0)
+						if (isDiverShoot == false && isWhaleAttack == false && hungerReasonCount == 0)
 						{
 							reasonText.text = reasonText.text + " Hunger";
-						    i5 = i5 + 1;
+						    hungerReasonCount = hungerReasonCount + 1;
 						}
             audiosource.PlayOneShot(snd_gameOver);
             yield return new WaitForSeconds(3.0f);
             ads.ShowInterstitial();
-            i4 = i4 + 1;
+            gameOverCount = gameOverCount + 1;
         }
         StartCoroutine(Wait(1.1f));
     }
     public void LevelComplete()
     {
-        if (i3 == 0)
+        if (completeCount == 0)
         {
             audiosource.PlayOneShot(snd_lvlComplete);
             StartCoroutine(ShowAdWhenReady());
-            i3 = i3 + 1;
+            completeCount = completeCount + 1;
         }
         gameUI.SetActive(false);
         warningText.gameObject.SetActive(false);
@@ -133,10 +133,10 @@ public class GameManager : MonoBehaviour
         StartCoroutine(Wait(1.5f));
         if (PlayerPrefs.GetInt("Level", 0) < 9)
         {
-            if (i == 0 && PlayerPrefs.GetInt("Level") == PlayerPrefs.GetInt("UnlockLevel"))
+            if (unlockCount == 0 && PlayerPrefs.GetInt("Level") == PlayerPrefs.GetInt("UnlockLevel"))
             {
                 PlayerPrefs.SetInt("UnlockLevel", PlayerPrefs.GetInt("UnlockLevel") + 1);
-                i = i + 1;
+                unlockCount = unlockCount + 1;
             }
         }
 		    else
@@ -175,10 +175,10 @@ public class GameManager : MonoBehaviour
                 if (PlayerPrefs.GetInt("Level", 0) < 9)
                 {
 
-                    if (i2 == 0)
+                    if (nextCount == 0)
                     {
                         PlayerPrefs.SetInt("Level", PlayerPrefs.GetInt("Level") + 1);
-                        i2 = i2 + 1;
+                        nextCount = nextCount + 1;
                     }
                 }
 				else
