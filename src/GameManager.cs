@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
     {
         if (!player.GetComponent<Rigidbody>())
         {
-             Rigidbody playerRigidBody = player.AddComponent<Rigidbody>() as Rigidbody;
+             Rigidbody playerRigidBody = player.AddComponent<Rigidbody>();
              playerRigidBody.mass = 5;
         }
         yield return new WaitForSeconds(0.0f);
