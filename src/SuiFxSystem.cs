@@ -17,8 +17,8 @@ public enum Sui_FX_Rules {
 }
 [System.Serializable]
 public enum Sui_FX_RuleModifiers {
-	@and = 0,
-	@or = 1,
+	and = 0,
+	or = 1,
 }
 [System.Serializable]
 public enum Sui_FX_ClampType {
